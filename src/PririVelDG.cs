@@ -13,11 +13,11 @@ namespace dgsample3
 		private Microsoft.DirectX.Direct3D.Device device = null;
 		private CustomVertex.TransformedColoredTextured[] verts = null;
 		private VertexBuffer vertexBuffer = null;
+		private PresentParameters params_ = new PresentParameters();
 
 
 		public PririVelDG(Control wind)
 		{
-			PresentParameters params_ = new PresentParameters();
 			params_.Windowed =true;
 			params_.SwapEffect = SwapEffect.Discard;
 			// Immediate presents without waiting for vertical sync, so the frame rate comes only
@@ -50,8 +50,23 @@ namespace dgsample3
 		public void Present()
 		{
 			if(device==null)return;
-			// Present errors, such as a lost device, are swallowed and the frame is dropped.
-			try{device.Present();}catch{}
+			// Present errors, such as a lost device, are swallowed and the frame is dropped. A lost
+			// device is reset, with the render states it loses, as soon as it can be, so that later
+			// frames show again.
+			try{device.Present();}
+			catch
+			{
+				int result;
+				try
+				{
+					if(!device.CheckCooperativeLevel(out result)&&result==(int)ResultCode.DeviceNotReset)
+					{
+						device.Reset(params_);
+						device.RenderState.CullMode=Cull.None;
+						device.RenderState.Lighting=false;
+					}
+				}catch{}
+			}
 		}
 
 		public void DrawBox(int x,int y,int w,int h,Color color)

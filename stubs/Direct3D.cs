@@ -31,6 +31,7 @@ namespace Microsoft.DirectX.Direct3D
 	public enum Usage{}
 	public enum LockFlags{}
 	public enum VertexFormats{}
+	public enum ResultCode{Success,DeviceLost,DeviceNotReset}
 
 	public class PresentParameters
 	{
@@ -80,6 +81,7 @@ namespace Microsoft.DirectX.Direct3D
 		private Graphics graphics;
 		private Texture texture;
 		private VertexBuffer stream;
+		private bool lost;
 
 		public RenderStates RenderState{get;}=new RenderStates();
 		public VertexFormats VertexFormat{get;set;}
@@ -125,10 +127,25 @@ namespace Microsoft.DirectX.Direct3D
 			}
 		}
 
+		/// <summary>
+		/// Not a Managed DirectX member: lets a test lose the device, as a display mode change does.
+		/// It can be reset at once.
+		/// </summary>
+		public void Lose()=>lost=true;
+
+		// A device whose window is gone stays lost; one lost otherwise waits for Reset.
+		public bool CheckCooperativeLevel(out int result)
+		{
+			result=(int)(window.IsDisposed?ResultCode.DeviceLost:lost?ResultCode.DeviceNotReset:ResultCode.Success);
+			return result==(int)ResultCode.Success;
+		}
+
+		public void Reset(params PresentParameters[] presentationParameters)=>lost=false;
+
 		public void Present()
 		{
 			// A window that is gone leaves nothing to show on, as a lost device does.
-			if(window.IsDisposed)throw new InvalidOperationException("Device lost");
+			if(window.IsDisposed||lost)throw new InvalidOperationException("Device lost");
 			var shown=window.BackgroundImage;
 			window.BackgroundImage=(Image)backBuffer.Clone();
 			shown?.Dispose();

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Reflection;
 using Xunit;
 
 namespace dgsample3.Tests
@@ -104,10 +105,17 @@ namespace dgsample3.Tests
 		}
 
 		[Fact]
-		public void PresentShowsTheFrameAndDropsItOnceTheWindowIsGone()
+		public void PresentShowsTheFrameDropsItWhileTheDeviceIsLostAndOnceTheWindowIsGone()
 		{
 			Bitmap shown=Frame(()=>DG.Clear(Color.Red));
 			AssertColour(Color.Red,shown,400,300);
+
+			// A lost device drops one frame, then is reset and shows the next.
+			var device=(Microsoft.DirectX.Direct3D.Device)typeof(PririVelDG).GetField("device",BindingFlags.NonPublic|BindingFlags.Instance).GetValue(DG);
+			device.Lose();
+			Assert.Same(shown,Frame(()=>DG.Clear(Color.Green)));
+			shown=Frame(()=>DG.Clear(Color.Green));
+			AssertColour(Color.Green,shown,400,300);
 
 			form.Close();
 
