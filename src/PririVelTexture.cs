@@ -34,7 +34,7 @@ namespace dgsample3
 
 			// resize
 			Bitmap resize=new Bitmap(size.Width,size.Height);
-			Graphics graphics=Graphics.FromImage((Image)resize);
+			Graphics graphics=Graphics.FromImage(resize);
 			graphics.DrawImage(load,0,0,size.Width,size.Height);
 			graphics.Dispose();
 			load.Dispose();
