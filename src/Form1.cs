@@ -51,13 +51,13 @@ namespace dgsample3
 			Form1 f=new Form1();
 			PririVelDG DG;
 			PririVelTexture Tex;
-			double speed;
-			double cspeed;
+			double nextFrame;
+			double frameLength;
 
-			// The frame timer holds the tick at which the next frame is due; cspeed is the frame
+			// nextFrame holds the tick at which the next frame is due; frameLength is the frame
 			// length in milliseconds, 1000/60 ≈ 16.67.
-			speed=Environment.TickCount;
-			cspeed=1000.0f/60;
+			nextFrame=Environment.TickCount;
+			frameLength=1000.0f/60;
 
 			f.Show();
 			// The window must be shown and sized before the device is created, since the device
@@ -71,11 +71,11 @@ namespace dgsample3
 
 			while(f.Created)
 			{
-				if (Environment.TickCount >= speed)
+				if (Environment.TickCount >= nextFrame)
 				{
 					// A frame is drawn only while still inside its time slot; if the loop fell
 					// behind, late slots are skipped without drawing so the animation catches up.
-					if (Environment.TickCount < speed + cspeed)
+					if (Environment.TickCount < nextFrame + frameLength)
 					{
 						DG.Begin();
 
@@ -88,20 +88,20 @@ namespace dgsample3
 						DG.Clear(Color.FromArgb(r, g, bl));
 
 						//draw some boxes
-						double col = Environment.TickCount / 1500.0;
-						DG.DrawBox(400 + (int)(300d * Math.Cos(col)), 300 + (int)(200d * Math.Sin(col)), 100, 100, Color.FromArgb(bl, r, g));
+						double angle = Environment.TickCount / 1500.0;
+						DG.DrawBox(400 + (int)(300d * Math.Cos(angle)), 300 + (int)(200d * Math.Sin(angle)), 100, 100, Color.FromArgb(bl, r, g));
 						// Boxes and pictures sit a quarter turn apart on an ellipse with radii 300
 						// and 200 about the centre (400,300).
-						DG.DrawBox(400 + (int)(300d * Math.Cos(col + Math.PI)), 300 + (int)(200d * Math.Sin(col + Math.PI)), 100, 100);
-						DG.DrawTexture(Tex, 400 + (int)(300d * Math.Cos(col + Math.PI / 2)), 300 + (int)(200d * Math.Sin(col + Math.PI / 2)), 256, 128, 0, 0, 1, 1, Color.White);
-						DG.DrawTexture(Tex, 400 + (int)(300d * Math.Cos(col - Math.PI / 2)), 300 + (int)(200d * Math.Sin(col - Math.PI / 2)), 256, 128, 0, 0, 1, 1, Color.FromArgb(g, bl, r));
+						DG.DrawBox(400 + (int)(300d * Math.Cos(angle + Math.PI)), 300 + (int)(200d * Math.Sin(angle + Math.PI)), 100, 100);
+						DG.DrawTexture(Tex, 400 + (int)(300d * Math.Cos(angle + Math.PI / 2)), 300 + (int)(200d * Math.Sin(angle + Math.PI / 2)), 256, 128, 0, 0, 1, 1, Color.White);
+						DG.DrawTexture(Tex, 400 + (int)(300d * Math.Cos(angle - Math.PI / 2)), 300 + (int)(200d * Math.Sin(angle - Math.PI / 2)), 256, 128, 0, 0, 1, 1, Color.FromArgb(g, bl, r));
 
 						DG.End();
 
 						DG.Present();
 					}
 
-					speed += cspeed;
+					nextFrame += frameLength;
 				}
 				// Pumps window messages so closing the form ends the loop through f.Created.
 				Application.DoEvents();
